@@ -47,9 +47,9 @@ public class Wheel : MonoBehaviour
 			// degrees.
 			object angle = ((((GetComponent<WheelCollider>().rpm / 60) * 360) * Time.deltaTime));
 			accumSpinRotation *= Quaternion.Euler(((float)(angle)), 0, 0);
-			// The accumulated spin is applied on top of the current rotation, which already
-			// includes the steering for steerable wheels.
-			wheelObject.transform.localRotation = (wheelObject.transform.localRotation * accumSpinRotation);
+			// The accumulated spin is applied on top of the original rotation, or for steerable
+			// wheels on top of the steered rotation just rebuilt from it.
+			wheelObject.transform.localRotation = ((steerable ? wheelObject.transform.localRotation : originalRotation) * accumSpinRotation);
 		}
 	}
 
