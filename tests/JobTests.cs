@@ -76,7 +76,7 @@ public class JobTests
 		Assert.Equal(45, Collider(0).steerAngle);
 		Assert.Equal(0, Collider(2).steerAngle);
 		Assert.Equal(Quaternion.Euler(0, 45, 0), host.wheels[0].wheelObject.localRotation);
-		host.Step("0 1 0 0 1 " + 50 / 3.6F);
+		host.Step("0 1 0 0 1 13.8889");
 		Assert.Equal(27.5F, Collider(1).steerAngle, 3);
 		host.Step("0 -1 0 0 1 100");
 		Assert.Equal(-10, Collider(1).steerAngle, 3);
