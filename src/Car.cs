@@ -106,7 +106,7 @@ public class Car : MonoBehaviour
 		float rpm = Mathf.Abs(ComputeRpmFromWheels());
 		ComputeMotorRpm(rpm);
 		float motorTorque = (accelPedal * MotorTorqueCurve(curMotorRpm));
-		return ((motorTorque / (float)gearRatio) / differentialRatio);
+		return ((motorTorque * (float)gearRatio) * differentialRatio);
 	}
 
 	public void ComputeMotorRpm(float rpm)

@@ -34,7 +34,7 @@ public class JobTests
 		host.Step("1 0 0 0 1 0");
 		for (int i = 0; i < 4; i++)
 		{
-			Assert.Equal(300 / 3.42F, Collider(i).motorTorque, 3);
+			Assert.Equal(300 * 3.42F, Collider(i).motorTorque, 3);
 		}
 		host.Step("0.05 0 0 0 1 0");
 		Assert.Equal(0, Collider(0).motorTorque);
@@ -45,7 +45,7 @@ public class JobTests
 	{
 		host.Step("1 0 0 3000 1 0");
 		Assert.Equal("6000 rpm", host.car.uiMotorRpm.text);
-		Assert.Equal(300 / 3.42F, Collider(0).motorTorque, 3);
+		Assert.Equal(300 * 3.42F, Collider(0).motorTorque, 3);
 	}
 
 	[Fact]
