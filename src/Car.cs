@@ -17,8 +17,8 @@ public class Car : MonoBehaviour
 	public float differentialRatio = 3.42F;
 	public GUIText uiSpeed;
 	public GUIText uiMotorRpm;
-	private object minRpm = 1500F * 0;
-	private object gearRatio = 1F;
+	private float minRpm = 1500F * 0;
+	private float gearRatio = 1F;
 	private Component[] wheels;
 	private float curMotorRpm = 0;
 
@@ -106,12 +106,12 @@ public class Car : MonoBehaviour
 		float rpm = Mathf.Abs(ComputeRpmFromWheels());
 		ComputeMotorRpm(rpm);
 		float motorTorque = (accelPedal * MotorTorqueCurve(curMotorRpm));
-		return ((motorTorque * (float)gearRatio) * differentialRatio);
+		return ((motorTorque * gearRatio) * differentialRatio);
 	}
 
 	public void ComputeMotorRpm(float rpm)
 	{
-		curMotorRpm = ((rpm * (float)gearRatio) * differentialRatio);
+		curMotorRpm = ((rpm * gearRatio) * differentialRatio);
 		// Engine revs never exceed motorRpmRange.
 		curMotorRpm = Mathf.Min(curMotorRpm, motorRpmRange);
 	}

@@ -6,7 +6,7 @@ public class RestartWhenStuck : MonoBehaviour
 {
 	public float stuckTimeLimit = 5;
 	public Transform startPosition;
-	private object stuckTime = 0F;
+	private float stuckTime = 0F;
 	private Component[] wheels;
 
 	public void Update()
@@ -14,8 +14,8 @@ public class RestartWhenStuck : MonoBehaviour
 		// The timer runs only while airborne or stuck. Any normal frame resets it.
 		if ((!IsAnyWheelGrounded() || IsCarStuck()))
 		{
-			stuckTime = ((float)stuckTime + Time.deltaTime);
-			if ((float)stuckTime > stuckTimeLimit)
+			stuckTime = (stuckTime + Time.deltaTime);
+			if (stuckTime > stuckTimeLimit)
 			{
 				ResetCar();
 				// Restarting the count prevents a reset on the very next frame.
