@@ -45,8 +45,8 @@ public class Wheel : MonoBehaviour
 		{
 			// rpm / 60 * 360 gives degrees per second. For example, 60 rpm over 0.02 s is 7.2
 			// degrees.
-			object angle = ((((GetComponent<WheelCollider>().rpm / 60) * 360) * Time.deltaTime));
-			accumSpinRotation *= Quaternion.Euler(((float)(angle)), 0, 0);
+			float angle = (((GetComponent<WheelCollider>().rpm / 60) * 360) * Time.deltaTime);
+			accumSpinRotation *= Quaternion.Euler(angle, 0, 0);
 			// The accumulated spin is applied on top of the original rotation, or for steerable
 			// wheels on top of the steered rotation just rebuilt from it.
 			wheelObject.transform.localRotation = ((steerable ? wheelObject.transform.localRotation : originalRotation) * accumSpinRotation);
