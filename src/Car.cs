@@ -12,7 +12,7 @@ public class Car : MonoBehaviour
 	public float lowSpeedSteerAngle = 45F;
 	public float highSpeedSteerAngle = 10F;
 	public float highSpeed = 100F;
-	public float massCenterY = 0.1F * -1;
+	public float massCenterY = -0.1F;
 	public float downPressureFactor = 0.5F;
 	public float differentialRatio = 3.42F;
 	public GUIText uiSpeed;
@@ -45,7 +45,7 @@ public class Car : MonoBehaviour
 		bool grounded = false;
 		foreach (Wheel w in wheels)
 		{
-			if (w.GetComponent<WheelCollider>().isGrounded == true)
+			if (w.GetComponent<WheelCollider>().isGrounded)
 			{
 				grounded = true;
 				break;

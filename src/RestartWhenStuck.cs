@@ -12,7 +12,7 @@ public class RestartWhenStuck : MonoBehaviour
 	public void Update()
 	{
 		// The timer runs only while airborne or stuck. Any normal frame resets it.
-		if ((!IsAnyWheelGrounded() || IsCarStuck()))
+		if (!IsAnyWheelGrounded() || IsCarStuck())
 		{
 			stuckTime = (stuckTime + Time.deltaTime);
 			if (stuckTime > stuckTimeLimit)

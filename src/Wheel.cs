@@ -27,7 +27,7 @@ public class Wheel : MonoBehaviour
 			GetComponent<WheelCollider>().motorTorque = motor;
 		}
 		// The handbrake replaces the foot brake only when it is stronger.
-		if ((affectedByHandbrake && (handbrake > brake)))
+		if (affectedByHandbrake && (handbrake > brake))
 		{
 			brake = handbrake;
 		}
